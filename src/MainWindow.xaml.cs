@@ -11,7 +11,11 @@ namespace File_Query_Unix_Launcher
         public MainWindow()
         {
             InitializeComponent();
-            Closing += (s, e) => ViewModelLocator.Cleanup();
+            Closing += (s, e) =>
+            {
+                ViewModelLocator.MainStatic.CloseCommand.Execute(null);
+                ViewModelLocator.Cleanup();
+            };
         }
     }
 }

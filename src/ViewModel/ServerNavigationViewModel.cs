@@ -8,7 +8,7 @@ using System.Text;
 using System.Windows;
 using File_Query_Unix_Launcher.Model;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using File_Query_Unix_Launcher.Interfaces;
@@ -699,7 +699,7 @@ namespace File_Query_Unix_Launcher.ViewModel
 
             try
             {
-                // Only the first start position is converted from one-based input to perl's
+                // Start positions are converted from one-based input to perl's
                 // zero-based substr. Delimited field indexes are used as entered, since perl
                 // arrays are zero-based.
                 startFixed = Convert.ToInt32(whereClause.FIeldStart) - 1; //Lets not make them start with 0
@@ -711,7 +711,7 @@ namespace File_Query_Unix_Launcher.ViewModel
 
                 if (whereClause.FIeldStart2 != "")
                 {
-                    startFixed2 = Convert.ToInt32(whereClause.FIeldStart2);
+                    startFixed2 = Convert.ToInt32(whereClause.FIeldStart2) - 1;
                 }
 
                 if (whereClause.FieldLength2 != "")
@@ -726,7 +726,7 @@ namespace File_Query_Unix_Launcher.ViewModel
 
                 if (whereClause.FIeldStart3 != "")
                 {
-                    startFixed3 = Convert.ToInt32(whereClause.FIeldStart3);
+                    startFixed3 = Convert.ToInt32(whereClause.FIeldStart3) - 1;
                 }
 
                 if (whereClause.FieldLength3 != "")

@@ -1,4 +1,3 @@
-using File_Query_Unix_Launcher.Components.Log;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
