@@ -9,7 +9,9 @@ bash "$here/prepare-ssh.sh"
 
 work=$(mktemp -d /tmp/fqul-update.XXXXXX)
 echo "update package of the stand-in" > "$work/File_Query_Unix_Launcher.exe"
-(cd "$work" && zip -q FQUL_Update.zip File_Query_Unix_Launcher.exe)
+# The program opens the package with System.IO.Packaging, which needs [Content_Types].xml.
+echo '<?xml version="1.0" encoding="utf-8"?><Types xmlns="http://schemas.openxmlformats.org/package/2006/content-types"><Default Extension="exe" ContentType="application/octet-stream" /></Types>' > "$work/[Content_Types].xml"
+(cd "$work" && zip -q FQUL_Update.zip File_Query_Unix_Launcher.exe '[Content_Types].xml')
 export FQUL_UPDATE_VERSION=2.0.0
 export FQUL_UPDATE_PACKAGE="$work/FQUL_Update.zip"
 
