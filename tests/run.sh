@@ -18,7 +18,7 @@ export FQUL_UPDATE_PACKAGE="$work/FQUL_Update.zip"
 dotnet build "$top/stubs/UpdateService" -nologo -v q
 dotnet "$top/stubs/UpdateService/bin/Debug/net10.0/UpdateService.dll" "$FQUL_UPDATE_VERSION" "$FQUL_UPDATE_PACKAGE" &
 stand_in=$!
-trap 'kill $stand_in 2>/dev/null || true' EXIT
+trap 'kill $stand_in 2>/dev/null || true; rm -rf "$work"' EXIT
 for _ in $(seq 50); do
   (exec 3<>/dev/tcp/127.0.0.1/8731) 2>/dev/null && break
   sleep 0.2
