@@ -184,9 +184,10 @@ namespace File_Query_Unix_Launcher.Model {
         }
 
         public void GetCurrentDirectoryListing(out List<string> directories, out List<string> files) {
-            // -p adds "/" to folder names and -1 puts one entry on each line; both lists are
-            // sorted without regard to case.
-            var result = this.RunCommand("ls -p1");
+            // -p adds "/" to folder names and -1 puts one entry on each line; piped to cat, ls
+            // writes no terminal, so names come as they are, unquoted. Both lists are sorted
+            // without regard to case.
+            var result = this.RunCommand("ls -p1 | cat");
             if (result != "") {
                 var lines = result.Split('\n');
                 directories = ((lines

@@ -248,7 +248,7 @@ namespace File_Query_Unix_Launcher.ViewModel
             Messenger.Default.Register<string>(this, "VIEWSECTION", p => ViewSection(p));
             Messenger.Default.Register<string>(this, "OPENINFILEQUERY", p => OpenInFileQuery(p));
             Messenger.Default.Register<object>(this, "REFRESHCURDIR", p => Refresh());
-            Messenger.Default.Register<string>(this, "RUNCOMMAND", p => client.RunCommand(p));
+            Messenger.Default.Register<string>(this, "RUNCOMMAND", p => this.client.RunCommand(p));
             Messenger.Default.Register<string>(this, "DOWNLOADPREVIEW", p => DownloadPreview(p));
             Messenger.Default.Register<SortFileInfo>(this, "SORTFILE", p => SortFile(p));
         }
@@ -658,7 +658,7 @@ namespace File_Query_Unix_Launcher.ViewModel
             string header = "";
             if (whereClause.HasHeader)
             {
-                header = client.GetFilePreview(selectedListing.Name, 1);
+                header = client.GetFilePreview(selectedListing.Name, 1) + "\n";
             }
             string fileHead = "";
             
@@ -831,7 +831,7 @@ namespace File_Query_Unix_Launcher.ViewModel
             string header = "";
             if (whereClause.HasHeader)
             {
-                header = client.GetFilePreview(selectedListing.Name, 1);
+                header = client.GetFilePreview(selectedListing.Name, 1) + "\n";
             }
             string fileHead = "";
             
@@ -1065,7 +1065,7 @@ namespace File_Query_Unix_Launcher.ViewModel
             // tail with no count prints the last 10 lines. The first line is prepended so that a
             // header stays visible.
             string endOfFilecommand = string.Format("tail {0}", QuoteForShell(selectedListing.Name));
-            string fileHead = client.GetFilePreview(selectedListing.Name, 1);
+            string fileHead = client.GetFilePreview(selectedListing.Name, 1) + "\n";
 
             string fileHead2 = client.RunCommand(endOfFilecommand);
             string fileName = tempFolder + '\\' + selectedListing.Name + ".rslt";
@@ -1119,7 +1119,7 @@ namespace File_Query_Unix_Launcher.ViewModel
             // read. For example, 1 prints lines 1 to 100, and 501 prints lines 501 to 600.
             string sectionCommand = string.Format("{0} '{{if (++c >= {1}) print; if (c=={2}) exit;}}' {3}", awkCommand, sectNum, sectNum + 99, QuoteForShell(selectedListing.Name)); //outfile 100 lines from linenum
             // The first line is prepended as a header above the section.
-            string fileHead = client.GetFilePreview(selectedListing.Name, 1);
+            string fileHead = client.GetFilePreview(selectedListing.Name, 1) + "\n";
 
             string fileHead2 = client.RunCommand(sectionCommand);
             string fileName = tempFolder + '\\' + selectedListing.Name + ".rslt";

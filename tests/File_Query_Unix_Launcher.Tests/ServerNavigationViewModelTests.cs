@@ -66,6 +66,8 @@ namespace File_Query_Unix_Launcher.Tests
         [Fact]
         public void CommandSentOnRunCommandRunsOnTheServer()
         {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             Messenger.Default.Send("touch made.txt", "RUNCOMMAND");
             Assert.True(client.FileExists("made.txt"));
         }

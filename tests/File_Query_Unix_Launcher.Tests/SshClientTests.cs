@@ -39,10 +39,10 @@ namespace File_Query_Unix_Launcher.Tests
             Assert.Empty(directories);
             Assert.Empty(files);
 
-            client.RunCommand("mkdir beta Alpha && touch b.txt A.txt c.txt");
+            client.RunCommand("mkdir beta Alpha && touch b.txt A.txt 'c d.txt'");
             client.GetCurrentDirectoryListing(out directories, out files);
             Assert.Equal(new[] { "Alpha", "beta" }, directories);
-            Assert.Equal(new[] { "A.txt", "b.txt", "c.txt" }, files);
+            Assert.Equal(new[] { "A.txt", "b.txt", "c d.txt" }, files);
         }
 
         [Fact]
