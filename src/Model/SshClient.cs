@@ -64,17 +64,17 @@ namespace File_Query_Unix_Launcher.Model {
 
         public SshClient(string host, string user, string password)
             : this(host, user, password, 22) {
+        }
+
+        public SshClient(string host, string user, string password, int port) {
+            this.shell = new SshShell(host, user, password);
+            this.port = port;
             // The command log lives in a FQUL folder under the temp path, and the folder is
             // created if it is not already there.
             this.loggingPath = Path.GetTempPath() + "\\FQUL\\commands.log";
             if (!Directory.Exists(Path.GetDirectoryName(this.loggingPath))) {
                 Directory.CreateDirectory(Path.GetDirectoryName(this.loggingPath));
             }
-        }
-
-        public SshClient(string host, string user, string password, int port) {
-            this.shell = new SshShell(host, user, password);
-            this.port = port;
         }
 
         ~SshClient() {
@@ -98,8 +98,17 @@ namespace File_Query_Unix_Launcher.Model {
             }
             this.shell.ExpectPattern = EXPECT_PATTERN;
             // Setting PS1 makes every later prompt the fixed marker.
-            this.shell.WriteLine("PS1=" + PROMPT_PATTERN);
-            result = this.shell.Expect().Replace("\r\n", "\n");
+            try {
+                this.shell.WriteLine("PS1=" + PROMPT_PATTERN);
+                result = this.shell.Expect().Replace("\r\n", "\n");
+            }
+            catch {
+                // A failed write or read still releases the log file.
+                if (this.displayCommands) {
+                    this.logWriter.Close();
+                }
+                throw;
+            }
             if (this.displayCommands) {
                 this.logWriter.WriteLine("Send: PS1=" + PROMPT_PATTERN);
                 this.logWriter.WriteLine("Receive: " + result);
@@ -231,8 +240,18 @@ namespace File_Query_Unix_Launcher.Model {
                 this.logWriter = File.AppendText(this.loggingPath);
                 this.logWriter.WriteLine("Send: " + command);
             }
-            this.shell.WriteLine(command);
-            var result = this.shell.Expect().Replace("\r\n", "\n");
+            string result;
+            try {
+                this.shell.WriteLine(command);
+                result = this.shell.Expect().Replace("\r\n", "\n");
+            }
+            catch {
+                // A failed write or read still releases the log file.
+                if (this.displayCommands) {
+                    this.logWriter.Close();
+                }
+                throw;
+            }
             if (this.displayCommands) {
                 this.logWriter.WriteLine("Receive: " + result);
             }

@@ -202,8 +202,8 @@ namespace File_Query_Unix_Launcher.ViewModel {
         }
 
         /// <summary>
-        /// Connecting is set after the worker starts; the command can run only when host, user and
-        /// password are all non-empty.
+        /// Connecting is set after the worker starts; the command can run only when no connection
+        /// is in progress and host, user and password are all non-empty.
         /// </summary>
         public RelayCommand LoginCommand {
             get {
@@ -212,7 +212,7 @@ namespace File_Query_Unix_Launcher.ViewModel {
                     Connecting = true;
                 }
                 , () => {
-                    return host != "" && user != "" && password != "";
+                    return !connecting && host != "" && user != "" && password != "";
                 });
             }
         }
@@ -263,7 +263,7 @@ namespace File_Query_Unix_Launcher.ViewModel {
                 // Moves this login to the front of the recent lists: any earlier entry for the
                 // host is removed from all three lists together so they stay aligned. For example,
                 // hosts "a,b,c" after logging into "b" become "b,a,c".
-                int inx = this.HostList.IndexOf(this.Host);
+                int inx = this.HostList.IndexOf(this.Host.Trim());
                 if (inx >= 0) {
                     this.HostList.RemoveAt(inx);
                     this.userList.RemoveAt(inx);

@@ -748,11 +748,11 @@ namespace File_Query_Unix_Launcher.ViewModel
             bool includeP2 = ((!whereClause.IsDelimited && startFixed2 >= 0) || (whereClause.IsDelimited && fieldNum2 >= 0));
             bool includeP3 = ((!whereClause.IsDelimited && startFixed3 >= 0) || (whereClause.IsDelimited && fieldNum3 >= 0));
                         
-            // Only the first value list has "/" escaped, because only it is joined into the /.../
-            // pre-filter regex below.
+            // Every value list has "/" escaped, because the values go into /.../ regexes, the
+            // first list also into the pre-filter regex below.
             string[] matchOptions = whereClause.MatchTo.Replace(@"\", @"\\").Replace("/", "\\/").Split(',');
-            string[] matchOptions2 = whereClause.MatchTo2.Replace(@"\", @"\\").Split(',');
-            string[] matchOptions3 = whereClause.MatchTo3.Replace(@"\", @"\\").Split(',');
+            string[] matchOptions2 = whereClause.MatchTo2.Replace(@"\", @"\\").Replace("/", "\\/").Split(',');
+            string[] matchOptions3 = whereClause.MatchTo3.Replace(@"\", @"\\").Replace("/", "\\/").Split(',');
             string perlWhereClause = "";
 
             if (whereClause.IsDelimited)
@@ -1143,7 +1143,7 @@ namespace File_Query_Unix_Launcher.ViewModel
 
             set
             {
-                if (filePreview == value)
+                if (client.GetCurrentDirectory() == value)
                 {
                     return;
                 }
@@ -1360,7 +1360,7 @@ namespace File_Query_Unix_Launcher.ViewModel
                     FileSize = -1;
                     
                     CurrentDirectory = selectedListing.Name;
-                    IsFileSelected = true;                    
+                    IsFileSelected = false;                    
                 }
 
                 RaisePropertyChanged(SelectedListingPropertyName, oldValue, value, true);

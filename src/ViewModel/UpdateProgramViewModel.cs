@@ -195,7 +195,7 @@ namespace File_Query_Unix_Launcher.ViewModel
         /// </summary>
         /// <returns>True if connected, otherwise false.</returns>
         [DllImport("wininet.dll", SetLastError = true)]
-        private static extern bool InternetGetConnectedState(long flags, long reserved);
+        private static extern bool InternetGetConnectedState(out int flags, int reserved);
 
         /// <summary>
         /// Checks they're connection to the internet.
@@ -206,8 +206,8 @@ namespace File_Query_Unix_Launcher.ViewModel
 
         private bool IsInternetConnected()
         {
-            long flags = 0;
-            if (!InternetGetConnectedState(flags, 0))
+            int flags;
+            if (!InternetGetConnectedState(out flags, 0))
             {
                 return false;
             }
@@ -542,7 +542,7 @@ namespace File_Query_Unix_Launcher.ViewModel
                     //The target directory for the file is computed when going through each file..
                     string targetFile = targetDir + file.Replace(tempDir, "");
 
-                    if (targetFile.Contains(programFileName))
+                    if (Path.GetFileName(targetFile) == programFileName)
                     {
                         targetFile = targetFile.Insert(targetFile.LastIndexOf('.'), "_Upd");
                     }
@@ -571,7 +571,7 @@ namespace File_Query_Unix_Launcher.ViewModel
                 File.Copy(targetProgramFile, previousVersionFile, true);
 
                 ProcessStartInfo Info = new ProcessStartInfo();
-                Info.Arguments = "/C ping 1.1.1.1 -n 1 -w 2500 > Nul & move /Y \"" + updateProcessFile + "\" \"" + targetProgramFile + "\" & start \"\" \"" + targetProgramFile + "\"";
+                Info.Arguments = "/C ping 127.0.0.1 -n 4 > Nul & move /Y \"" + updateProcessFile + "\" \"" + targetProgramFile + "\" & start \"\" \"" + targetProgramFile + "\"";
                 Info.WindowStyle = ProcessWindowStyle.Hidden;
                 
                 Info.CreateNoWindow = true;
@@ -684,6 +684,7 @@ namespace File_Query_Unix_Launcher.ViewModel
                 return new RelayCommand(() =>
                 {
                     CheckingVersion = true;
+                    errorOccurred = false;
 
                     updateToNewerVersion();
 

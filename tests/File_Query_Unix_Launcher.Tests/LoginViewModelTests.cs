@@ -33,6 +33,10 @@ namespace File_Query_Unix_Launcher.Tests
             login.Password = "secret";
             Assert.True(login.LoginCommand.CanExecute(null));
 
+            login.Connecting = true;
+            Assert.False(login.LoginCommand.CanExecute(null));
+
+            login.Connecting = false;
             login.User = "";
             Assert.False(login.LoginCommand.CanExecute(null));
         }

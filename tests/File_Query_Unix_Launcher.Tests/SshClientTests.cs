@@ -84,6 +84,15 @@ namespace File_Query_Unix_Launcher.Tests
         }
 
         [Fact]
+        public void ClientWithAPortLogsItsCommands()
+        {
+            var logging = new SshClient(SshServer.Host, SshServer.User, SshServer.Password, 22) { DisplayCommands = true };
+            logging.Connect();
+            Assert.Equal("ok", logging.RunCommand("echo ok"));
+            logging.Close();
+        }
+
+        [Fact]
         public void ClosedClientRefusesCommandsUntilReconnected()
         {
             client.Close();
