@@ -1143,14 +1143,14 @@ namespace File_Query_Unix_Launcher.ViewModel
 
             set
             {
-                if (client.GetCurrentDirectory() == value)
+                string oldValue = client.GetCurrentDirectory();
+                if (oldValue == value)
                 {
                     return;
                 }
 
                 // When the client rejects the path, the error is shown, and the breadcrumb,
                 // listing and selection stay unchanged.
-                string oldValue = client.GetCurrentDirectory();
                 try
                 {
                     client.SetCurrentDirectory(value);
