@@ -10,17 +10,17 @@ namespace File_Query_Unix_Launcher.Model {
         public string MaxResults { get; set; } = "";
 
         public string FieldIndex { get; set; } = "";
-        public string FIeldStart { get; set; } = "";
+        public string FieldStart { get; set; } = "";
         public string FieldLength { get; set; } = "";
         public string MatchTo { get; set; } = "";
 
         public string FieldIndex2 { get; set; } = "";
-        public string FIeldStart2 { get; set; } = "";
+        public string FieldStart2 { get; set; } = "";
         public string FieldLength2 { get; set; } = "";
         public string MatchTo2 { get; set; } = "";
 
         public string FieldIndex3 { get; set; } = "";
-        public string FIeldStart3 { get; set; } = "";
+        public string FieldStart3 { get; set; } = "";
         public string FieldLength3 { get; set; } = "";
         public string MatchTo3 { get; set; } = "";
     }

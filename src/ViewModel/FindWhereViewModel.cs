@@ -20,7 +20,7 @@ namespace File_Query_Unix_Launcher.ViewModel {
             Delimiter = "|",
             IsDelimited = true,
             FieldIndex = "0",
-            FIeldStart = "1",
+            FieldStart = "1",
             FieldLength = "1",
             MaxResults = "1000"
         };

@@ -549,7 +549,7 @@ namespace File_Query_Unix_Launcher.ViewModel
 
             try
             {
-                startFixed = Convert.ToInt32(whereClause.FIeldStart);
+                startFixed = Convert.ToInt32(whereClause.FieldStart);
                 fieldLen = Convert.ToInt32(whereClause.FieldLength);
 
                 // Field indexes are entered zero-based, and awk's $1 is the first field, hence the
@@ -560,9 +560,9 @@ namespace File_Query_Unix_Launcher.ViewModel
 
                 // Blank second and third conditions stay at -1, and -1 leaves them out of the
                 // query through includeP2 and includeP3.
-                if (whereClause.FIeldStart2 != "")
+                if (whereClause.FieldStart2 != "")
                 {
-                    startFixed2 = Convert.ToInt32(whereClause.FIeldStart2);
+                    startFixed2 = Convert.ToInt32(whereClause.FieldStart2);
                 }
 
                 if (whereClause.FieldLength2 != "")
@@ -575,9 +575,9 @@ namespace File_Query_Unix_Launcher.ViewModel
                     fieldNum2 = Convert.ToInt32(whereClause.FieldIndex2) + 1;
                 }
 
-                if (whereClause.FIeldStart3 != "")
+                if (whereClause.FieldStart3 != "")
                 {
-                    startFixed3 = Convert.ToInt32(whereClause.FIeldStart3);
+                    startFixed3 = Convert.ToInt32(whereClause.FieldStart3);
                 }
 
                 if (whereClause.FieldLength3 != "")
@@ -702,16 +702,16 @@ namespace File_Query_Unix_Launcher.ViewModel
                 // Start positions are converted from one-based input to perl's
                 // zero-based substr. Delimited field indexes are used as entered, since perl
                 // arrays are zero-based.
-                startFixed = Convert.ToInt32(whereClause.FIeldStart) - 1; //Lets not make them start with 0
+                startFixed = Convert.ToInt32(whereClause.FieldStart) - 1; //Lets not make them start with 0
                 fieldLen = Convert.ToInt32(whereClause.FieldLength);
 
                 fieldNum = Convert.ToInt32(whereClause.FieldIndex);
 
                 maxLines = Convert.ToInt32(whereClause.MaxResults);
 
-                if (whereClause.FIeldStart2 != "")
+                if (whereClause.FieldStart2 != "")
                 {
-                    startFixed2 = Convert.ToInt32(whereClause.FIeldStart2) - 1;
+                    startFixed2 = Convert.ToInt32(whereClause.FieldStart2) - 1;
                 }
 
                 if (whereClause.FieldLength2 != "")
@@ -724,9 +724,9 @@ namespace File_Query_Unix_Launcher.ViewModel
                     fieldNum2 = Convert.ToInt32(whereClause.FieldIndex2);
                 }
 
-                if (whereClause.FIeldStart3 != "")
+                if (whereClause.FieldStart3 != "")
                 {
-                    startFixed3 = Convert.ToInt32(whereClause.FIeldStart3) - 1;
+                    startFixed3 = Convert.ToInt32(whereClause.FieldStart3) - 1;
                 }
 
                 if (whereClause.FieldLength3 != "")
