@@ -117,7 +117,7 @@ namespace File_Query_Unix_Launcher.Model {
             }
             // When the echoed "PS1=..." line ends the output, the first marker was matched in the
             // echo, so the real prompt is still waiting and has to be read.
-            if (result.Trim().EndsWith("PS1=F1leQueryPr0mpt")) {
+            if (result.Trim().EndsWith("PS1=" + PROMPT_PATTERN)) {
                 result = this.shell.Expect();
                 File.AppendAllText(this.loggingPath, "Second Expect: " + result);
             }
@@ -199,15 +199,15 @@ namespace File_Query_Unix_Launcher.Model {
             var result = this.RunCommand("ls -p1 | cat");
             if (result != "") {
                 var lines = result.Split('\n');
-                directories = ((lines
+                directories = lines
                     .Where(l => l.EndsWith("/"))
-                    .Select(l => l.TrimEnd('/')))
+                    .Select(l => l.TrimEnd('/'))
                     .OrderBy(f => f.ToUpper())
-                    .ToList());
-                files = ((lines
-                    .Where(l => !l.EndsWith("/")))
+                    .ToList();
+                files = lines
+                    .Where(l => !l.EndsWith("/"))
                     .OrderBy(f => f.ToUpper())
-                    .ToList());
+                    .ToList();
             }
             else {
                 directories = new List<string>();
@@ -258,7 +258,7 @@ namespace File_Query_Unix_Launcher.Model {
             // The first line is the echoed command. When no newline is left, only the prompt
             // remains, so the output is empty.
             result = result.Substring(result.IndexOf('\n') + 1);
-            if (result.Contains<char>('\n')) {
+            if (result.Contains('\n')) {
                 result = result.Replace(PROMPT_PATTERN, "").TrimEnd(new char[] { '\n' });
             }
             else {
@@ -277,9 +277,9 @@ namespace File_Query_Unix_Launcher.Model {
                 throw new DirectoryNotFoundException(String.Format("The path '{0}' was not found.", path));
             }
             // A successful cd prints nothing, so any output is an error message and is thrown.
-            var id = this.RunCommand(String.Format("cd \"{0}\"", EscapeForDoubleQuotes(path)));
-            if (id != "") {
-                throw new Exception(id);
+            var result = this.RunCommand(String.Format("cd \"{0}\"", EscapeForDoubleQuotes(path)));
+            if (result != "") {
+                throw new Exception(result);
             }
         }
 
