@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using File_Query_Unix_Launcher.Interfaces;
-using Tamir.SharpSsh;
 
 namespace File_Query_Unix_Launcher.Model
 {
   class SshClientDesign : System.IDisposable, ISshClient
   {
-    private SshShell shell;
-    private int port;
     private string initialPrompt = "";
     private bool connected = false;
 
