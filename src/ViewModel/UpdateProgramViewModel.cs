@@ -460,7 +460,7 @@ namespace File_Query_Unix_Launcher.ViewModel
         private static void CopyStream(Stream source, Stream target)
         {
             const int size = 4096;
-            byte[] bytes = new byte[4096];
+            byte[] bytes = new byte[size];
             int numBytes;
             while ((numBytes = source.Read(bytes, 0, size)) > 0)
                 target.Write(bytes, 0, numBytes);
@@ -534,8 +534,7 @@ namespace File_Query_Unix_Launcher.ViewModel
                 }
 
                 //Go through each file in the directory, adding it to the list.  Any subdirectories should also be included.
-                string[] fileListArr = Directory.GetFiles(tempDir, "*", SearchOption.AllDirectories);
-                List<string> fileList = fileListArr.ToList();
+                string[] fileList = Directory.GetFiles(tempDir, "*", SearchOption.AllDirectories);
 
                 foreach (var file in fileList)
                 {
@@ -576,7 +575,7 @@ namespace File_Query_Unix_Launcher.ViewModel
                 
                 Info.CreateNoWindow = true;
                 Info.FileName = "cmd.exe";
-                var info2 = Process.Start(Info);
+                Process.Start(Info);
 
             }
             catch (Exception ex)
@@ -628,8 +627,8 @@ namespace File_Query_Unix_Launcher.ViewModel
                 //Open a test version of the zip file, just to make sure there are no errors
                 try
                 {
-                    using (Package testPkg = Package.Open(tempFile, FileMode.Open, FileAccess.Read))
-                    { };
+                    using (Package.Open(tempFile, FileMode.Open, FileAccess.Read))
+                    { }
                 }
                 catch (Exception)
                 {
