@@ -26,20 +26,17 @@ namespace File_Query_Unix_Launcher.ViewModel {
                 // Host, User and Prompt settings are parallel comma lists: item i of each belongs
                 // to the same saved login. An empty setting still yields one empty entry, so index
                 // 0 always exists.
-                var hosts = Settings.Default.Host;
-                foreach (var h in hosts.Split(',')) {
+                foreach (var h in Settings.Default.Host.Split(',')) {
                     this.HostList.Add(h);
                 }
                 Host = HostList[0];
 
-                var users = Settings.Default.User;
-                foreach (var u in users.Split(',')) {
+                foreach (var u in Settings.Default.User.Split(',')) {
                     this.userList.Add(u);
                 }
                 User = userList[0];
 
-                var prompts = Settings.Default.Prompt;
-                foreach (var p in prompts.Split(',')) {
+                foreach (var p in Settings.Default.Prompt.Split(',')) {
                     this.promptList.Add(p);
                 }
                 Prompt = promptList[0];

@@ -379,9 +379,9 @@ namespace File_Query_Unix_Launcher.ViewModel
 
 
             string newFilePath = string.Format("{0}/{1}", CurrentDirectory, newFileName);
-            string downloadfile = Path.GetTempPath() + "\\FQUL";
+            string downloadFolder = Path.GetTempPath() + "\\FQUL";
             string dlFileName = newFilePath.Substring(newFilePath.LastIndexOf('/') + 1);
-            string downloadPath = string.Format("{0}\\{1}", downloadfile, dlFileName);
+            string downloadPath = string.Format("{0}\\{1}", downloadFolder, dlFileName);
 
             ViewModelLocator.TransferFileStatic.Download(newFilePath, downloadPath, () =>
             {                
@@ -1138,7 +1138,7 @@ namespace File_Query_Unix_Launcher.ViewModel
         {
             get
             {
-                return client.GetCurrentDirectory(); ;
+                return client.GetCurrentDirectory();
             }
 
             set
