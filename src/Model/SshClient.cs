@@ -98,17 +98,7 @@ namespace File_Query_Unix_Launcher.Model {
             }
             this.shell.ExpectPattern = EXPECT_PATTERN;
             // Setting PS1 makes every later prompt the fixed marker.
-            try {
-                this.shell.WriteLine("PS1=" + PROMPT_PATTERN);
-                result = this.shell.Expect().Replace("\r\n", "\n");
-            }
-            catch {
-                // A failed write or read still releases the log file.
-                if (this.displayCommands) {
-                    this.logWriter.Close();
-                }
-                throw;
-            }
+            result = this.WriteAndExpect("PS1=" + PROMPT_PATTERN);
             if (this.displayCommands) {
                 this.logWriter.WriteLine("Send: PS1=" + PROMPT_PATTERN);
                 this.logWriter.WriteLine("Receive: " + result);
@@ -240,18 +230,7 @@ namespace File_Query_Unix_Launcher.Model {
                 this.logWriter = File.AppendText(this.loggingPath);
                 this.logWriter.WriteLine("Send: " + command);
             }
-            string result;
-            try {
-                this.shell.WriteLine(command);
-                result = this.shell.Expect().Replace("\r\n", "\n");
-            }
-            catch {
-                // A failed write or read still releases the log file.
-                if (this.displayCommands) {
-                    this.logWriter.Close();
-                }
-                throw;
-            }
+            var result = this.WriteAndExpect(command);
             if (this.displayCommands) {
                 this.logWriter.WriteLine("Receive: " + result);
             }
@@ -280,6 +259,23 @@ namespace File_Query_Unix_Launcher.Model {
             var result = this.RunCommand(String.Format("cd \"{0}\"", EscapeForDoubleQuotes(path)));
             if (result != "") {
                 throw new Exception(result);
+            }
+        }
+
+        /// <summary>
+        /// Writes a line to the shell and reads up to the expected pattern, with Unix line ends.
+        /// A failed write or read still releases the log file.
+        /// </summary>
+        private string WriteAndExpect(string line) {
+            try {
+                this.shell.WriteLine(line);
+                return this.shell.Expect().Replace("\r\n", "\n");
+            }
+            catch {
+                if (this.displayCommands) {
+                    this.logWriter.Close();
+                }
+                throw;
             }
         }
 
